@@ -251,7 +251,7 @@ namespace MFiY
                 var t = this[x + dx2[i], y + dy2[i]];
                 if (t.Owner == player)
                 {
-                    success &= (t.State == GObjects.CellState.NotCirclePlayer || t.State == GObjects.CellState.MakingCircle);
+                    success &= (t.State == GObjects.CellState.None || t.State == GObjects.CellState.MakingCircle);
                 }
                 
             }

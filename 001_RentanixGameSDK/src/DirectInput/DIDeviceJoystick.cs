@@ -8,6 +8,7 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
+using Microsoft.DirectX;
 using Microsoft.DirectX.DirectInput;
 namespace Rentanix.GameSDK.DirectInput
 {

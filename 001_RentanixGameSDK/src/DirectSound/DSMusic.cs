@@ -202,7 +202,7 @@ namespace Rentanix.GameSDK.DirectSound {
 		/// </summary>
 		/// <param name="ms">時間(ms)</param>
 		/// <param name="fromPan">定位</param>
-		public void PlayFadeIn(int ms, double fromPan){
+		public void PlayFadeIn(int ms, double fromPan = 0.0){
 			this.Pan = fromPan;
 			this.InternalVolume = 0.0;
 			this.Fade(ms, 1.0, 0.0);
@@ -219,7 +219,7 @@ namespace Rentanix.GameSDK.DirectSound {
 		/// <summary>
 		/// フェードアウトして停止(ポジションをリセット)
 		/// </summary>
-		public void StopFadeOut(int ms, double toPan){
+		public void StopFadeOut(int ms, double toPan = 0.0){
 			this.Fade(ms, 0.0, toPan, new FadingFunc(this.Stop));
 		}
 		/// <summary>

@@ -1,6 +1,4 @@
 using Rentanix.GameSDK.Base;
-using Rentanix.GameSDK.Resources;
-using Rentanix.GameSDK.DirectX;
 using Microsoft.DirectX.Direct3D;
 
 using MFiY.Resources;
@@ -13,14 +11,5 @@ namespace MFiY.GObjects
         Clear,
         Lock,
         Unlock
-    }
-
-    enum CellState
-    {
-        None,
-        MakingCircle,
-        CompleteCircle,
-        LockedCircle,
-        Invalid
     }
 }

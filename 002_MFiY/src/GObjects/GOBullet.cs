@@ -21,7 +21,7 @@ namespace MFiY.GObjects {
         }
 
         public sealed override void Update() {
-            int[] x = new int[] { -1, 1, 0, 0 }, y = new int[] { 0, 0, -1, 1 };
+            int[] x = new int[] { 0, 0, -1, 1 }, y = new int[] { -1, 1, 0, 0 };
             this.X += x[this.Direction] * 5;
             this.Y += y[this.Direction] * 5;
 

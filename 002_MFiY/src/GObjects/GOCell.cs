@@ -75,17 +75,17 @@ namespace MFiY.GObjects {
             case CellState.LockedCircle:
                 anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(b));
 
-                GSDK.D3D.BlendMode = D3DBlendMode.AlphaAdditive;
+                GSDK.D3D.BlendMode = D3DBlendMode.AlphaAddBlend;
                 anime[1][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(224));
                 anime[2][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(224));
-                GSDK.D3D.BlendMode = D3DBlendMode.Alpha;
+                GSDK.D3D.BlendMode = D3DBlendMode.AlphaBlend;
                 break;
             case CellState.None:
                 break;
             }
         }
 
-        public void PostMessage(Message mes, int from, int param) {
+        public void PostMessage(Message mes, int from, int param = 0) {
             switch(mes) {
             case Message.Spel:
                 this.OnMessageSpel(Map.Players[from]);

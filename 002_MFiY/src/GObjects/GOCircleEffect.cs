@@ -21,9 +21,9 @@ namespace MFiY.GObjects
         }
         public override void Draw()
         {
-            GSDK.D3D.BlendMode = D3DBlendMode.ADDITIVE;
+            GSDK.D3D.BlendMode = D3DBlendMode.AddBlend;
             anime[StateFrames].Draw(new System.Drawing.Point(X, Y), rate, rate, 0, (int)color.SetAlpha(0xC0));
-            GSDK.D3D.BlendMode = D3DBlendMode.NORMAL;
+            GSDK.D3D.BlendMode = D3DBlendMode.AlphaBlend;
         }
     }
 }

@@ -1,5 +1,3 @@
-using Rentanix.GameSDK.Resources;
-
 namespace MFiY.Resources
 {
     /// <summary>

@@ -5,7 +5,7 @@ namespace MFiY.Scenes
 	using Rentanix.GameSDK.GSystem;
 	using Rentanix.GameSDK.Direct3D;
 	using MFiY.Resources;
-	using Fonts = MFiY.Resources.Fonts;
+	using Fonts = MFiY.Fonts;
 
 	class Help : Scene
 	{

@@ -7,7 +7,7 @@ using MFiY.GObjects;
 using Rentanix.GameSDK.TaskSystem;
 using Rentanix.GameSDK.TaskSystem.Library;
 using MFiY.Resources;
-using Fonts = MFiY.Resources.Fonts;
+using Fonts = MFiY.Fonts;
 
 namespace MFiY.Scenes
 {

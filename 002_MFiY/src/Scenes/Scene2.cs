@@ -9,7 +9,7 @@ namespace MFiY.Scenes
 	using Rentanix.GameSDK.TaskSystem;
 	using MFiY.Resources;
 	using MFiY.Music;
-	using Fonts = MFiY.Resources.Fonts;
+	using Fonts = MFiY.Fonts;
 
 	class Scene2 : Scene
 	{
@@ -23,7 +23,7 @@ namespace MFiY.Scenes
 		{
 			this.players = players;
 			Array.Sort(players, delegate(GOPlayer a, GOPlayer b) {
-				if (a == null || b == null) return a == null ? 1 : -1;
+				if (a == null || b == null) return a == b ? 0 : a == null ? 1 : -1;
 				return b.Score - a.Score;
 			});
 			if (players[1] != null && players[0].Score == players[1].Score)
@@ -54,9 +54,9 @@ namespace MFiY.Scenes
 			if (framecounter > 100)
 			{
 				int val = this.framecounter - 100;
-				GSDK.D3D.BlendMode = D3DBlendMode.Add;
+				GSDK.D3D.BlendMode = D3DBlendMode.AddBlend;
 				GSDK.D3D.DrawFadeFilter((int)Argb.White.SetAlpha(Math.Max(255 - val * 5, 0)));
-				GSDK.D3D.BlendMode = D3DBlendMode.Normal;
+				GSDK.D3D.BlendMode = D3DBlendMode.AlphaBlend;
 			}
 			if (framecounter > 60)
 			{

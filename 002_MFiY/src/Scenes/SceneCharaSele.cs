@@ -7,7 +7,7 @@ namespace MFiY.Scenes
 	using MFiY.Resources;
 	using MFiY.GObjects;
 	using MFiY.UI;
-	using Fonts = MFiY.Resources.Fonts;
+	using Fonts = MFiY.Fonts;
 
 	class CharaSele : Scene
 	{

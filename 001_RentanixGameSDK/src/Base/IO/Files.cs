@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Rentanix.GameSDK.Base.Algorithm;
 using System.IO;
 using System.Text;
 
@@ -14,7 +13,12 @@ namespace Rentanix.GameSDK.Base.IO
     public class GSDK3ArchiveReader : IIOPlugin
     {
         #region メンバ定義
-        ArchiveReader reader = new ArchiveReader(Application.StartupPath, EXT);
+        ArchiveReader reader;
+        public GSDK3ArchiveReader() : this(EXT) { }
+        protected GSDK3ArchiveReader(string ext)
+        {
+            reader = new ArchiveReader(Application.StartupPath, ext);
+        }
         public bool Exists(string path)
         {
             return reader.Exists(path);
@@ -104,7 +108,7 @@ namespace Rentanix.GameSDK.Base.IO
                 List<string> result = new List<string>();
                 foreach (AFile afile in ArchivedFiles.Values)
                 {
-                    result.Add(afile.FullPath.Replace(basePath + "\\", ""));
+                    result.Add(afile.FullPath.Replace(basePath + Path.DirectorySeparatorChar, ""));
                 }
                 return result.ToArray();
             }
@@ -260,12 +264,12 @@ namespace Rentanix.GameSDK.Base.IO
                 string fullPath = Path.GetFullPath(path);
 
                 string[] str = fullPath.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
-                fullPath = str[0].ToUpper() + '\\';
+                fullPath = (Path.DirectorySeparatorChar == '/' ? "/" + str[0] : str[0].ToUpper()) + Path.DirectorySeparatorChar;
                 if (str.Length > 1)
                 {
                     for (int i = 1; i < str.Length - 1; i++)
                     {
-                        fullPath = GetExactEntryName(fullPath, str[i]) + '\\';
+                        fullPath = GetExactEntryName(fullPath, str[i]) + Path.DirectorySeparatorChar;
                     }
                     fullPath = GetExactEntryName(fullPath, str[str.Length - 1]);
                 }
@@ -353,7 +357,7 @@ namespace Rentanix.GameSDK.Base.IO
             /// <returns>該当するファイルのパスの一覧</returns>
             public static string[] GetFiles(string basePath, string pattern)
             {
-                basePath = FileSystem.GetFullPath(basePath) + @"\";
+                basePath = FileSystem.GetFullPath(basePath) + Path.DirectorySeparatorChar;
                 try
                 {
                     string[] files = Directory.GetFiles(basePath, pattern, SearchOption.AllDirectories);
