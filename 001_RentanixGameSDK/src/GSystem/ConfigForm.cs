@@ -381,8 +381,8 @@ namespace Rentanix.GameSDK.GSystem
 			// ----------------------------
 			// ラジオボタンを操作
 			// ----------------------------
-			radioTypes[t_a[0]].Select();
-			radioActions[t_a[1]].Select();
+			radioTypes[t_a[0]].Checked = true;
+			radioActions[t_a[1]].Checked = true;
 		}
 		// ----------------------------
 		// 選択ステータス戻り値
@@ -453,7 +453,7 @@ namespace Rentanix.GameSDK.GSystem
 						a = (a + 1) % radioActions.Length;
 					} while (radioActions[a] == null);
 
-					radioActions[a].Select();
+					radioActions[a].Checked = true;
 				}
 			}
 		}
