@@ -1,5 +1,6 @@
 // Stand-in for Managed DirectX 1.1 (Microsoft.DirectX.Direct3D and its D3DX part), for running the game under Mono/Xvfb.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
@@ -127,7 +128,8 @@ namespace Microsoft.DirectX.Direct3D
 		const long TextureMemory = 256L * 1024 * 1024;
 		Control control;
 		PresentParameters presentParams;
-		Bitmap backBuffer, target;
+		Bitmap backBuffer, target, graphicsTarget;
+		Graphics graphics;
 		Stopwatch clock = Stopwatch.StartNew();
 		internal long TextureBytes;
 
@@ -172,10 +174,21 @@ namespace Microsoft.DirectX.Direct3D
 			Viewport = new Viewport { Width = target.Width, Height = target.Height, MaxZ = 1 };
 		}
 
-		/// <summary>A Graphics on the render target, clipped to the viewport, transformed by local then World (or by nothing if local is null).</summary>
+		/// <summary>
+		/// The Graphics of the render target, clipped to the viewport, transformed by local then World (or
+		/// by nothing if local is null). One is kept per target: making one per draw is slow in libgdiplus.
+		/// </summary>
 		internal Graphics BeginDraw(Matrix? local)
 		{
-			Graphics g = Graphics.FromImage(target);
+			if (graphicsTarget != target)
+			{
+				if (graphics != null)
+					graphics.Dispose();
+				graphics = Graphics.FromImage(target);
+				graphicsTarget = target;
+			}
+			Graphics g = graphics;
+			g.ResetTransform();
 			g.SetClip(new Rectangle(Viewport.X, Viewport.Y, Viewport.Width, Viewport.Height));
 			if (local != null)
 			{
@@ -203,8 +216,7 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			if ((flags & ClearFlags.Target) == 0)
 				return;
-			using (Graphics g = BeginDraw(null))
-				g.Clear(Color.FromArgb(color));
+			BeginDraw(null).Clear(Color.FromArgb(color));
 		}
 
 		public void BeginScene() { }
@@ -222,6 +234,8 @@ namespace Microsoft.DirectX.Direct3D
 			}
 			if (control.IsDisposed || !control.IsHandleCreated)
 				return;
+			if (graphics != null)
+				graphics.Flush();
 			// A few rows at a time: libgdiplus sends larger images through MIT-SHM, whose completion
 			// events make Mono's Application.DoEvents block for about a frame.
 			int rows = Math.Max(1, 2000 / backBuffer.Width);
@@ -253,6 +267,10 @@ namespace Microsoft.DirectX.Direct3D
 
 		public void Dispose()
 		{
+			if (graphics != null)
+				graphics.Dispose();
+			graphics = null;
+			graphicsTarget = null;
 			Disposed = true;
 		}
 	}
@@ -262,9 +280,14 @@ namespace Microsoft.DirectX.Direct3D
 	{
 		Device device;
 		internal Bitmap Bitmap;
+		/// <summary>Colour-modulated copies of regions, made once (drawing through a ColorMatrix is slow); none for render targets, whose pixels change.</summary>
+		internal Dictionary<KeyValuePair<Rectangle, int>, Bitmap> Tinted = new Dictionary<KeyValuePair<Rectangle, int>, Bitmap>();
 
 		public Texture(Device device, int width, int height, int numLevels, Usage usage, Format format, Pool pool)
-			: this(device, new Bitmap(width, height, PixelFormat.Format32bppArgb)) { }
+			: this(device, new Bitmap(width, height, PixelFormat.Format32bppArgb))
+		{
+			Tinted = null;
+		}
 
 		public Texture(Device device, Bitmap image, Usage usage, Pool pool)
 			: this(device, new Bitmap(image)) { }
@@ -285,11 +308,21 @@ namespace Microsoft.DirectX.Direct3D
 
 		public Surface GetSurfaceLevel(int level) { return new Surface(Bitmap); }
 
+		internal void ClearTinted()
+		{
+			if (Tinted == null)
+				return;
+			foreach (Bitmap b in Tinted.Values)
+				b.Dispose();
+			Tinted.Clear();
+		}
+
 		public void Dispose()
 		{
 			if (Bitmap == null)
 				return;
 			Interlocked.Add(ref device.TextureBytes, -Bytes);
+			ClearTinted();
 			Bitmap.Dispose();
 			Bitmap = null;
 		}
@@ -345,22 +378,35 @@ namespace Microsoft.DirectX.Direct3D
 			Bitmap bmp = srcTexture.Bitmap;
 			if (srcRectangle.IsEmpty)
 				srcRectangle = new Rectangle(0, 0, bmp.Width, bmp.Height);
-			using (Graphics g = device.BeginDraw(Transform))
+			Graphics g = device.BeginDraw(Transform);
+			g.TranslateTransform(position.X - center.X, position.Y - center.Y);
+			if (srcRectangle.Width == 1 && srcRectangle.Height == 1)
 			{
-				g.TranslateTransform(position.X - center.X, position.Y - center.Y);
-				if (srcRectangle.Width == 1 && srcRectangle.Height == 1)
-				{
-					// A single texel is a solid fill (libgdiplus would blur its scaled edges).
-					using (Brush b = new SolidBrush(Modulate(bmp.GetPixel(srcRectangle.X, srcRectangle.Y), Color.FromArgb(color))))
-						g.FillRectangle(b, 0, 0, 1, 1);
-					return;
-				}
-				using (ImageAttributes ia = Modulation(color))
-				{
-					Rectangle dest = new Rectangle(0, 0, srcRectangle.Width, srcRectangle.Height);
-					g.DrawImage(bmp, dest, srcRectangle.X, srcRectangle.Y, srcRectangle.Width, srcRectangle.Height, GraphicsUnit.Pixel, ia);
-				}
+				// A single texel is a solid fill (libgdiplus would blur its scaled edges).
+				using (Brush b = new SolidBrush(Modulate(bmp.GetPixel(srcRectangle.X, srcRectangle.Y), Color.FromArgb(color))))
+					g.FillRectangle(b, 0, 0, 1, 1);
+				return;
 			}
+			Rectangle dest = new Rectangle(0, 0, srcRectangle.Width, srcRectangle.Height);
+			Bitmap tinted;
+			if (color == -1 || srcTexture.Tinted == null)
+			{
+				using (ImageAttributes ia = Modulation(color))
+					g.DrawImage(bmp, dest, srcRectangle.X, srcRectangle.Y, srcRectangle.Width, srcRectangle.Height, GraphicsUnit.Pixel, ia);
+				return;
+			}
+			var key = new KeyValuePair<Rectangle, int>(srcRectangle, color);
+			if (!srcTexture.Tinted.TryGetValue(key, out tinted))
+			{
+				if (srcTexture.Tinted.Count >= 4096)
+					srcTexture.ClearTinted();
+				tinted = new Bitmap(dest.Width, dest.Height, PixelFormat.Format32bppArgb);
+				using (Graphics t = Graphics.FromImage(tinted))
+				using (ImageAttributes ia = Modulation(color))
+					t.DrawImage(bmp, dest, srcRectangle.X, srcRectangle.Y, srcRectangle.Width, srcRectangle.Height, GraphicsUnit.Pixel, ia);
+				srcTexture.Tinted[key] = tinted;
+			}
+			g.DrawImage(tinted, dest);
 		}
 
 		static Color Modulate(Color p, Color c)
@@ -421,7 +467,7 @@ namespace Microsoft.DirectX.Direct3D
 
 		int Draw(Sprite sprite, string text, int x, int y, int color)
 		{
-			using (Graphics g = device.BeginDraw(sprite != null ? sprite.Transform : (Matrix?)null))
+			Graphics g = device.BeginDraw(sprite != null ? sprite.Transform : (Matrix?)null);
 			using (Brush brush = new SolidBrush(Color.FromArgb(color)))
 			{
 				g.TextRenderingHint = quality == FontQuality.AntiAliased
