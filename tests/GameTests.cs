@@ -99,45 +99,52 @@ namespace Tests
 			WaitForScene<CharaSele>();
 		}
 
-		private Map NewMatch(ScriptedInput input1, ScriptedInput input2, out GOPlayer p1, out GOPlayer p2, out int cx, out int cy)
+		/// <summary>
+		/// A two-player match made as CharaSele makes its players, on the open field (the walls are
+		/// random), driven by the players' inputs.
+		/// </summary>
+		private class Match
 		{
-			p1 = new GOPlayer(input1, PlayerChara.Maya, 0);
-			p2 = new GOPlayer(input2, PlayerChara.Nelly, 1);
-			Map map = new Map(new GOPlayer[] { p1, p2, null, null });
-			map.bgm.Stop();
-			// The walls are random; these tests play on the open field.
-			for (int y = 0; y < 12; y++)
+			public ScriptedInput Input1 = new ScriptedInput { Direction = -1 }, Input2 = new ScriptedInput { Direction = -1 };
+			public GOPlayer P1, P2;
+			public Map Map;
+
+			public Match()
 			{
-				for (int x = 0; x < 20; x++)
+				P1 = new GOPlayer(Input1, PlayerChara.Maya, 0);
+				P2 = new GOPlayer(Input2, PlayerChara.Nelly, 1);
+				Map = new Map(new GOPlayer[] { P1, P2, null, null });
+				Map.bgm.Stop();
+				for (int y = 0; y < 12; y++)
 				{
-					if (map.wall2D[x, y] != null) map.RemoveObject(map.wall2D[x, y]);
-					map.wall2D[x, y] = null;
+					for (int x = 0; x < 20; x++)
+					{
+						if (Map.wall2D[x, y] != null) Map.RemoveObject(Map.wall2D[x, y]);
+						Map.wall2D[x, y] = null;
+					}
 				}
 			}
-			cx = 5;
-			cy = 5;
-			return map;
-		}
 
-		private static void Cast(Map map, GOPlayer player, ScriptedInput input, int x, int y, int times)
-		{
-			player.X = x * 32;
-			player.Y = y * 32;
-			for (int i = 0; i < times; i++)
+			public void Cast(GOPlayer player, int x, int y, int times)
 			{
-				input.Spel = true;
-				map.Update();
-				input.Spel = false;
+				player.X = x * 32;
+				player.Y = y * 32;
+				for (int i = 0; i < times; i++)
+				{
+					(player == P1 ? Input1 : Input2).Spel = true;
+					Map.Update();
+					Input1.Spel = Input2.Spel = false;
+				}
 			}
-		}
 
-		private static void Shoot(Map map, ScriptedInput input, int times)
-		{
-			for (int i = 0; i < times; i++)
+			public void Shoot(ScriptedInput input, int times)
 			{
-				input.Shot = true;
-				map.Update();
-				input.Shot = false;
+				for (int i = 0; i < times; i++)
+				{
+					input.Shot = true;
+					Map.Update();
+					input.Shot = false;
+				}
 			}
 		}
 
@@ -146,25 +153,24 @@ namespace Tests
 		{
 			game.Run(frame =>
 			{
-				var i1 = new ScriptedInput { Direction = -1 };
-				var i2 = new ScriptedInput { Direction = -1 };
-				GOPlayer p1, p2;
-				int cx, cy;
-				Map map = NewMatch(i1, i2, out p1, out p2, out cx, out cy);
-				Cast(map, p1, i1, cx, cy, 2);
+				var m = new Match();
+				GOPlayer p1 = m.P1, p2 = m.P2;
+				Map map = m.Map;
+				int cx = 5, cy = 5;
+				m.Cast(p1, cx, cy, 2);
 				Assert.Equal(CellState.MakingCircle, map[cx, cy].State);
 				Assert.Equal(0, p1.Score);
-				Cast(map, p1, i1, cx, cy, 1);
+				m.Cast(p1, cx, cy, 1);
 				Assert.Equal(CellState.CompleteCircle, map[cx, cy].State);
 				Assert.Equal(10, p1.Score);
 
 				// Another player's Clear does nothing; the owner's removes the circle and its score.
 				p2.X = p1.X; p2.Y = p1.Y;
-				i2.Clear = true;
+				m.Input2.Clear = true;
 				map.Update();
-				i2.Clear = false;
+				m.Input2.Clear = false;
 				Assert.Equal(CellState.CompleteCircle, map[cx, cy].State);
-				i1.Clear = true;
+				m.Input1.Clear = true;
 				map.Update();
 				Assert.Equal(CellState.None, map[cx, cy].State);
 				Assert.Null(map[cx, cy].Owner);
@@ -178,16 +184,15 @@ namespace Tests
 		{
 			game.Run(frame =>
 			{
-				var i1 = new ScriptedInput { Direction = -1 };
-				var i2 = new ScriptedInput { Direction = -1 };
-				GOPlayer p1, p2;
-				int cx, cy;
-				Map map = NewMatch(i1, i2, out p1, out p2, out cx, out cy);
+				var m = new Match();
+				GOPlayer p1 = m.P1, p2 = m.P2;
+				Map map = m.Map;
+				int cx = 5, cy = 5;
 				int[] dx = { 0, 1, 0, -1, 0 }, dy = { 0, 0, 1, 0, -1 };
 				for (int i = 0; i < 5; i++)
 				{
 					Assert.Null(map.tower2D[cx, cy]);
-					Cast(map, p1, i1, cx + dx[i], cy + dy[i], 3);
+					m.Cast(p1, cx + dx[i], cy + dy[i], 3);
 				}
 				p1.X = 0; p1.Y = 0;
 				p2.X = 0; p2.Y = 352;
@@ -199,10 +204,10 @@ namespace Tests
 				// Player 2 fires at it from the right: 50 a hit, broken at 0 and -200 to its owner.
 				p2.X = cx * 32 + 40; p2.Y = cy * 32;
 				p2.Direction = 2;
-				Shoot(map, i2, 19);
+				m.Shoot(m.Input2, 19);
 				map.Update();
 				Assert.Equal(50, map.tower2D[cx, cy].Gauge);
-				Shoot(map, i2, 1);
+				m.Shoot(m.Input2, 1);
 				map.Update();
 				Assert.Null(map.tower2D[cx, cy]);
 				Assert.Equal(50, p1.Score);
@@ -216,20 +221,19 @@ namespace Tests
 		{
 			game.Run(frame =>
 			{
-				var i1 = new ScriptedInput { Direction = -1 };
-				var i2 = new ScriptedInput { Direction = -1 };
-				GOPlayer p1, p2;
-				int cx, cy;
-				Map map = NewMatch(i1, i2, out p1, out p2, out cx, out cy);
+				var m = new Match();
+				GOPlayer p1 = m.P1, p2 = m.P2;
+				Map map = m.Map;
+				int cx = 5, cy = 5;
 				p1.X = cx * 32; p1.Y = cy * 32;
 				p2.X = cx * 32 + 48; p2.Y = cy * 32;
 				p1.Direction = 3;
-				Shoot(map, i1, 1);
+				m.Shoot(m.Input1, 1);
 				for (int i = 0; i < 5; i++) map.Update();
 				Assert.Equal(1, p2.Score);
 
 				// Locked: player 2 neither moves nor acts for its first 120 frames.
-				i2.Direction = 0;
+				m.Input2.Direction = 0;
 				int y = p2.Y;
 				for (int i = 0; i < 100; i++) map.Update();
 				Assert.Equal(y, p2.Y);
