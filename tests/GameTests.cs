@@ -50,6 +50,39 @@ namespace Tests
 			Assert.False(GSDK.DInput.ButtonsState[1].Pressed);
 		}
 
+		private class LoggingScene : Scene
+		{
+			private string name;
+			private System.Collections.Generic.List<string> log;
+
+			public LoggingScene(string name, System.Collections.Generic.List<string> log)
+			{
+				this.name = name;
+				this.log = log;
+			}
+
+			public override void Initialize() { log.Add(name + ".Initialize"); }
+			public override void Internal() { log.Add(name + ".Internal"); }
+			public override void Draw() { }
+			protected override void Release() { log.Add(name + ".Release"); }
+		}
+
+		[Fact]
+		public void SceneChangeInitializesTheNextSceneAndDisposesTheLeftOneOnlyWhenAsked()
+		{
+			var log = new System.Collections.Generic.List<string>();
+			var a = new LoggingScene("A", log);
+			game.Run(frame =>
+			{
+				if (frame == 0) GSDK.SceneController.ChangeScene(a, false);
+				if (frame == 1) GSDK.SceneController.ChangeScene(new LoggingScene("B", log), false);
+				if (frame == 2) GSDK.SceneController.ChangeScene(new CharaSele(), true);
+				return frame == 3;
+			});
+			Assert.Equal(new[] { "A.Initialize", "A.Internal", "B.Initialize", "B.Internal", "B.Release" }, log);
+			Assert.False(a.Disposed);
+		}
+
 		[Fact]
 		public void CharacterSelectThenHelpThenMatchAndEscapeBack()
 		{
