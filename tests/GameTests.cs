@@ -40,11 +40,18 @@ namespace Tests
 		public void HeldKeyIsPushedForOneUpdateAndPressedWhileHeld()
 		{
 			var seen = new System.Collections.Generic.List<ButtonState>();
-			GameSession.Xdotool("search --name ^GameSession$ windowfocus");
-			GameSession.Xdotool("keydown Down");
-			game.Run(frame => { seen.Add(GSDK.DInput.ButtonsState[1]); return frame == 20; });
-			GameSession.Xdotool("keyup Down");
-			game.Run(frame => frame == 5);
+			// The keys are sent inside the game loop, so that no update can see them before the step starts.
+			game.Run(frame =>
+			{
+				if (frame == 0)
+				{
+					GameSession.Xdotool("search --name ^GameSession$ windowfocus");
+					GameSession.Xdotool("keydown Down");
+				}
+				seen.Add(GSDK.DInput.ButtonsState[1]);
+				return frame == 20;
+			});
+			game.Run(frame => { if (frame == 0) GameSession.Xdotool("keyup Down"); return frame == 10; });
 			Assert.Equal(1, seen.Count(s => s.Pushed));
 			Assert.True(seen.Last().Pressed);
 			Assert.False(GSDK.DInput.ButtonsState[1].Pressed);
