@@ -57,13 +57,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SleepRunsItsChildAfterTheGivenFrames()
+		public void SleepRunsItsChildAfterTheGivenFramesAndAChildIsDrawnOnlyOnceInitialized()
 		{
 			var tasks = new TaskController();
 			int frame = 0, ranAt = -1;
 			tasks.AddTask(0, new Sleep(3)).AppendNext(new SimpleTask(() => ranAt = frame));
 			for (frame = 1; frame <= 6; frame++) tasks.InternalAll();
 			Assert.Equal(4, ranAt);
+
+			// The parent exits in Internal, after the first pass, so its child is queued too late to be initialized that frame.
+			var log = new List<string>();
+			tasks.AddTask(0, new SimpleTask(() => { })).AppendNext(new DelegateTask(t => log.Add("Initialize"), null, t => log.Add("Draw"), null));
+			for (frame = 1; frame <= 2; frame++)
+			{
+				tasks.InternalAll();
+				tasks.DrawAll();
+			}
+			Assert.Equal(new[] { "Initialize", "Draw" }, log);
 		}
 
 		[Fact]
@@ -79,14 +89,13 @@ namespace Tests
 		[Fact]
 		public void PackedFolderReadsBackTheSameBytesWithAndWithoutKey()
 		{
-			// The archives are looked up from the current folder, as the program sets it to its own.
+			// The archives are looked up in the folder given, whatever the current folder is.
 			string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Directory.CreateDirectory(Path.Combine(root, "data", "sub"));
 			byte[] a = new byte[5000];
 			new Random(1).NextBytes(a);
 			File.WriteAllBytes(Path.Combine(root, "data", "a.bin"), a);
 			File.WriteAllText(Path.Combine(root, "data", "sub", "b.txt"), "plain text in the archive");
-			Environment.CurrentDirectory = root;
 			try
 			{
 				foreach (int key in new[] { 0, 12345 })
@@ -105,7 +114,6 @@ namespace Tests
 			finally
 			{
 				CryptStream.CryptKey = 0;
-				Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
 				Directory.Delete(root, true);
 			}
 		}
@@ -182,10 +190,18 @@ namespace Tests
 			{
 				var music = new DSMusic("Music/summerwind.ogg", 0);
 				music.Load(device);
+				var clock = System.Diagnostics.Stopwatch.StartNew();
 				music.PlayFadeIn(200);
 				Assert.True(SpinWait.SpinUntil(() => music.Playing && music.InternalVolume > 0.999, 3000));
 				Thread.Sleep(300);
 				Assert.NotEqual(0, music.PlayPositionSample);
+
+				// Past the first half of the double buffer (1.5 s at 44.1 kHz stereo) the position is still the time played.
+				Thread.Sleep(Math.Max(0, 2000 - (int)clock.ElapsedMilliseconds));
+				double before = clock.Elapsed.TotalMilliseconds, time = music.PlayPositionTime, sample = music.PlayPositionSample * 1000.0 / 44100;
+				double after = clock.Elapsed.TotalMilliseconds;
+				Assert.InRange(time, before - 500, after);
+				Assert.InRange(sample, before - 500, after);
 				music.StopFadeOut(200);
 				Assert.True(SpinWait.SpinUntil(() => !music.Playing, 3000));
 				Assert.True(SpinWait.SpinUntil(() => music.PlayPositionSample == 0, 1000));

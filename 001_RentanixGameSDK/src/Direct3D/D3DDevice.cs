@@ -5,7 +5,7 @@
  * viewport and world transform setters share the inRendering flag: mid-frame they flush or restart
  * the sprite batch, so sprites already queued are drawn with the old state. Before each frame
  * ActivateDevice waits out or resets a lost device. The lost and reset events release and
- * reacquire the cached back-buffer surface.
+ * reacquire the cached back-buffer surface and the render targets.
  */
 using System;
 using System.Drawing;
@@ -275,10 +275,10 @@ namespace Rentanix.GameSDK.Direct3D
 				// Returns 0 until the ring has been filled once, i.e. for the first 100 frames.
 				if (drawnFrames < allframe) return 0.0;
 				// The newest timestamp is at (drawnFrames-1)%100 and the oldest still kept at
-				// drawnFrames%100. Their difference divided by 100 gives the mean interval, and
-				// 1000 over that is the rate. Example: a difference of 1650 gives 16.5, and
-				// 1000/16.5 ≈ 60.61.
-				return 1000.0 / ((drawnTimeLog[(allframe + drawnFrames - 1) % allframe] - drawnTimeLog[(allframe + drawnFrames) % allframe]) / allframe);
+				// drawnFrames%100. Their difference spans 99 intervals, so divided by 99 it gives the
+				// mean interval, and 1000 over that is the rate. Example: a difference of 1650 gives
+				// 16.67, and 1000/16.67 ≈ 60.
+				return 1000.0 / ((drawnTimeLog[(allframe + drawnFrames - 1) % allframe] - drawnTimeLog[(allframe + drawnFrames) % allframe]) / (allframe - 1));
 			}
 		}
 
@@ -308,6 +308,7 @@ namespace Rentanix.GameSDK.Direct3D
 			WorldTransform = DX.Matrix.Identity;
 			sprite.Transform = DX.Matrix.Identity;
 			sprite.Begin(D3D.SpriteFlags.AlphaBlend);
+			currentBlendOperation = D3DBlendMode.AlphaBlend;
 			// From here until sprite.End, state changes must flush or restart the batch.
 			inRendering = true;
 
@@ -387,13 +388,16 @@ namespace Rentanix.GameSDK.Direct3D
 
 		void OnDeviceLost(object sender, EventArgs e)
 		{
-			// The back-buffer reference is released here so it does not stay alive across the
-			// device reset.
+			// The back-buffer reference and the default-pool render targets are released here so
+			// they do not stay alive across the device reset.
 			backbufferSurface.Dispose();
+			foreach (D3D.Texture t in renderTargets) t.Dispose();
 		}
 		void OnDeviceReset(object sender, EventArgs e)
 		{
 			backbufferSurface = device.GetBackBuffer(0, 0, D3D.BackBufferType.Mono);
+			for (int i = 0; i < renderTargets.Length; i++)
+				renderTargets[i] = new D3D.Texture(device, ScreenSize.Width, ScreenSize.Height, 1, D3D.Usage.RenderTarget, D3D.Format.A8R8G8B8, D3D.Pool.Default);
 		}
 
 		/// <summary>
@@ -420,7 +424,8 @@ namespace Rentanix.GameSDK.Direct3D
 
 		#region ブレンドモード
 		/// <summary>
-		/// The mode last applied to the device, so UpdateBlendMode can skip redundant changes.
+		/// The mode last applied to the device, so UpdateBlendMode can skip redundant changes;
+		/// sprite.Begin applies AlphaBlend itself, so each Begin sets it to AlphaBlend.
 		/// </summary>
 		D3DBlendMode currentBlendOperation = D3DBlendMode.Copy;
 		public void UpdateBlendMode()
@@ -495,6 +500,7 @@ namespace Rentanix.GameSDK.Direct3D
 			}
 			device.SetRenderTarget(0, surface);
 			sprite.Begin(D3D.SpriteFlags.AlphaBlend);
+			currentBlendOperation = D3DBlendMode.AlphaBlend;
 			UpdateBlendMode();
 			surface.Dispose();
 		}
@@ -507,7 +513,9 @@ namespace Rentanix.GameSDK.Direct3D
 		#region Clear
 		public void Clear(Argb color)
 		{
-			// Clears only the color target; depth and stencil are not touched.
+			// Clears only the color target; depth and stencil are not touched. Sprites queued so
+			// far are drawn first, so the clear covers them.
+			if (inRendering) sprite.Flush();
 			Device.Clear(D3D.ClearFlags.Target, (int)color, 0, 0);
 		}
 		#endregion
@@ -552,6 +560,7 @@ namespace Rentanix.GameSDK.Direct3D
 			{
 				device.Transform.World = DX.Matrix.Identity;
 				sprite.Begin(D3D.SpriteFlags.AlphaBlend);
+				currentBlendOperation = D3DBlendMode.AlphaBlend;
 			}
 			device.Transform.World = DX.Matrix.Translation(new DX.Vector3(v.X, v.Y, 0));
 		}
@@ -647,9 +656,13 @@ namespace Rentanix.GameSDK.Direct3D
 		protected override void Release()
 		{
 			Debug.Write(">>  - Direct3Dを解放しています...");
-			// Releases the font, then the sprite, then the device, nulling each.
+			// Releases the font, the sprite, the textures and the back-buffer surface, then the
+			// device, nulling each.
 			if (fpsFont != null) { fpsFont.Dispose(); fpsFont = null; }
 			if (sprite != null) { sprite.Dispose(); sprite = null; }
+			if (renderTargets != null) { foreach (D3D.Texture t in renderTargets) t.Dispose(); renderTargets = null; }
+			if (whiteTexture != null) { whiteTexture.Dispose(); whiteTexture = null; }
+			if (backbufferSurface != null) { backbufferSurface.Dispose(); backbufferSurface = null; }
 			if (device != null) { device.Dispose(); device = null; }
 			Debug.WriteLine(" 完了.");
 		}

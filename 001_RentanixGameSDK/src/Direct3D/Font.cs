@@ -153,7 +153,7 @@ namespace Rentanix.GameSDK.Direct3D
                 window_path = System.IO.Path.GetTempPath() + System.IO.Path.GetRandomFileName();
             } while (System.IO.File.Exists(window_path));
 
-            System.IO.Stream fstream = System.IO.File.Open(window_path, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
+            using (System.IO.Stream fstream = System.IO.File.Open(window_path, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite))
             using (System.IO.Stream reader = Base.IO.FileIO.Open(full_path))
             {
                 byte[] ba = new byte[reader.Length];
@@ -161,7 +161,6 @@ namespace Rentanix.GameSDK.Direct3D
                 fstream.Write(ba, 0, ba.Length);
                 fstream.Flush();
             }
-            fstream.Close();
             
             if (!Win32Font.LoadFont(window_path))
             {
@@ -174,6 +173,7 @@ namespace Rentanix.GameSDK.Direct3D
                 {
                     Base.Debug.WriteLine("FontLoader: 追加されたフォントリソースの削除に失敗しました.");
                 }
+                return;
             }
             CreatedFont.Add(window_path);
 

@@ -58,7 +58,7 @@ namespace Rentanix.GameSDK.DirectSound {
 		/// </summary>
 		public double PlayPositionTime {
 			get {
-				int playPosition = this.decodedBytes - BufferSize + (this.buffer.PlayPosition - BufferSize*this.playingBufferIndex);
+				int playPosition = this.decodedBytes - BufferSize*2 + (this.buffer.PlayPosition + BufferSize - BufferSize*this.playingBufferIndex) % (BufferSize*2);
 				return 1000.0*playPosition/this.buffer.Format.AverageBytesPerSecond;
 			}
 		}
@@ -67,7 +67,7 @@ namespace Rentanix.GameSDK.DirectSound {
 		/// </summary>
 		public long PlayPositionSample {
 			get {
-				int playPosition = this.decodedBytes - BufferSize + (this.buffer.PlayPosition - BufferSize*this.playingBufferIndex);
+				int playPosition = this.decodedBytes - BufferSize*2 + (this.buffer.PlayPosition + BufferSize - BufferSize*this.playingBufferIndex) % (BufferSize*2);
 				return playPosition / this.buffer.Format.BlockAlign;
 			}
 		}

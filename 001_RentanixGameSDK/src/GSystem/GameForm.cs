@@ -52,6 +52,7 @@ namespace Rentanix.GameSDK.GSystem
 			// Width and Height here are the outer size after ClientSize was set, so borders are
 			// included; on a 1920-wide monitor at origin with an outer width of 646, Left = (1920
 			// - 646) / 2 = 637.
+			StartPosition = FormStartPosition.Manual;
 			Location = new Point(formRect.Left + (formRect.Width - Width) / 2,
 					formRect.Top + (formRect.Height - Height) / 2);
 			

@@ -23,7 +23,7 @@ namespace Rentanix.GameSDK.TaskSystem
         internal List<Task> child = new List<Task>();
         private int resultCode = -183183183;
         private int parentResultCode;
-        private bool isInitialized;
+        internal bool isInitialized;
         #endregion
 
         #region Virtual Methods

@@ -83,10 +83,14 @@ namespace Rentanix.GameSDK.TaskSystem
         public void DrawAll()
         {
             // Every listed task draws in ascending priority order, so tasks with higher priority
-            // values are drawn later.
+            // values are drawn later. A task whose Initialize has not run yet, such as a child
+            // queued by the second pass, is not drawn until it has.
             for (LinkedListNode<Task> node = taskList.First; node != null; node = node.Next)
             {
-                node.Value.Draw();
+                if (node.Value.isInitialized)
+                {
+                    node.Value.Draw();
+                }
             }
         }
 

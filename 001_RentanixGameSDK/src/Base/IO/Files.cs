@@ -130,7 +130,7 @@ namespace Rentanix.GameSDK.Base.IO
             {
                 foreach (string atFile in FileSystem.GetFiles(basePath, "*" + EXT))
                 {
-                    ReadArchive(atFile);
+                    ReadArchive(FileSystem.GetFullPath(basePath, atFile));
                 }
             }
 
@@ -285,7 +285,7 @@ namespace Rentanix.GameSDK.Base.IO
             public static bool PathIsDescendant(string basePath, string path)
             {
                 string result = GetRelativePath(basePath, path);
-                return result.IndexOf(@"\..\") == -1 && result.IndexOf(@":\") == -1;
+                return ("\\" + result + "\\").IndexOf(@"\..\") == -1 && result.IndexOf(@":\") == -1;
             }
 
             public static string GetRelativePath(string basePath, string path)

@@ -1,7 +1,7 @@
 /*
  * Allocates a byte array for MIDI output and pins it. It writes a native MIDI header into
  * unmanaged memory pointing at that data, with dwUser holding a GCHandle to this object. Dispose
- * unpins the data and frees the header.
+ * frees that handle, unpins the data and frees the header.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -36,6 +36,7 @@ namespace Rentanix.WinMM.MidiIO
 		{
 			// A zeroed pHeader marks a finished Dispose, so repeated calls return early.
 			if (pHeader == IntPtr.Zero) return;
+			GCHandle.FromIntPtr(((Win32.MidiHeader)Marshal.PtrToStructure(pHeader, typeof(Win32.MidiHeader))).dwUser).Free();
 			DataBufferHandle.Free();
 			Marshal.FreeHGlobal(pHeader);
 			pHeader = IntPtr.Zero;

@@ -83,7 +83,7 @@ namespace Rentanix.WinMM.Native
 				this.cbSize = 12;
 				this.wID = 1; //MPEGLAYER3_ID_MPEG
 				this.fdwFlags = 2; //MPEGLAYER3_FLAG_PADDING_off
-				this.nBlockSize = (short)(720 * Kbps / 441);
+				this.nBlockSize = (short)(144 * Kbps * 1000 / SamplesPerSec);
 				this.nFramesPerBlock = 1;
 				this.nCodecDelay = 1393;
 			}
