@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using MFiY;
+using MFiY.AIPlayer;
 using MFiY.GObjects;
 using MFiY.Resources;
 using MFiY.Scenes;
@@ -129,7 +130,9 @@ namespace Tests
 			game.Run(frame =>
 			{
 				map = (Map)typeof(Scene1).GetField("map", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GSDK.SceneController.CurrentScene);
-				map.GameTimer = 30;
+				// A circle begun and left fades out, drawn with an ever shorter gauge, before the end.
+				map.GameTimer = 150;
+				map[10, 5].PostMessage(Message.Spel, 0);
 				return true;
 			});
 			WaitForScene<Scene2>();
@@ -204,6 +207,11 @@ namespace Tests
 				Assert.Equal(CellState.CompleteCircle, map[cx, cy].State);
 				Assert.Equal(10, p1.Score);
 
+				// What an AI player is told: the circle's owner, and no player in an empty seat.
+				var env = new GameEnvironmentInfo(map);
+				Assert.True(env.GetMapInfo()[cx, cy].Owner.Equals(env.GetPlayers()[0]));
+				Assert.False(env.GetPlayers()[0].Equals(env.GetPlayers()[2]));
+
 				// Another player's Clear does nothing; the owner's removes the circle and its score.
 				p2.X = p1.X; p2.Y = p1.Y;
 				m.Input2.Clear = true;
@@ -214,6 +222,7 @@ namespace Tests
 				map.Update();
 				Assert.Equal(CellState.None, map[cx, cy].State);
 				Assert.Null(map[cx, cy].Owner);
+				Assert.Null(env.GetMapInfo()[cx, cy].Owner);
 				Assert.Equal(0, p1.Score);
 				return true;
 			});

@@ -144,9 +144,9 @@ namespace MFiY
             var wallR = new GObjects.GOWall(false);
             wallR.HitRect = new Rect(0, h * 32, w * 32, 32);
             var wallU = new GObjects.GOWall(false);
-            wallU.HitRect = new Rect(-32, 0, 32, h * 3232);
+            wallU.HitRect = new Rect(-32, 0, 32, h * 32);
             var wallD = new GObjects.GOWall(false);
-            wallD.HitRect = new Rect(w * 32, 0, 32, h * 3232);
+            wallD.HitRect = new Rect(w * 32, 0, 32, h * 32);
             AddObject(wallL, -16, -16);
             AddObject(wallR, -16, -16);
             AddObject(wallU, -16, -16);

@@ -196,7 +196,11 @@ namespace Microsoft.DirectX.Direct3D
 				using (GdiMatrix w = ToGdi(Transform.World))
 				{
 					m.Multiply(w, MatrixOrder.Append);
-					g.Transform = m;
+					// A zero scale draws nothing, as on a device; GDI+ refuses such a transform.
+					if (m.IsInvertible)
+						g.Transform = m;
+					else
+						g.SetClip(Rectangle.Empty);
 				}
 			}
 			return g;

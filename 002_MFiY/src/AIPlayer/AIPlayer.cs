@@ -133,7 +133,7 @@ namespace MFiY.AIPlayer
 
 		public bool Equals(PlayerInfo other)
 		{
-			return PlayerID == other.PlayerID;
+			return other != null && PlayerID == other.PlayerID;
 		}
 	}
 
@@ -154,6 +154,7 @@ namespace MFiY.AIPlayer
 		{
 			get
 			{
+				if (map[x, y].Owner == null) return null;
 				return new PlayerInfo(map[x, y].Owner);
 			}
 		}
