@@ -87,11 +87,10 @@ namespace Rentanix.GameSDK.Direct3D
         {
             int l = this.characters.Length;
             int ln = l - loopPoint;
-            int st = l - ln;
 
             if (idx < 0) throw new ArgumentOutOfRangeException("idx");
-            if (idx < st) return this.characters[idx];
-            return this.characters[((idx - st) % ln) + st];
+            if (idx < loopPoint) return this.characters[idx];
+            return this.characters[((idx - loopPoint) % ln) + loopPoint];
         }
 
         /// <summary>

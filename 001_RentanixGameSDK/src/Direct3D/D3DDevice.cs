@@ -34,7 +34,7 @@ namespace Rentanix.GameSDK.Direct3D
 		/// <summary>
 		/// Size of the timestamp ring that CurrentRealFps averages over.
 		/// </summary>
-		const int fpsLpgFrames = 100;
+		const int fpsLogFrames = 100;
 		bool showFps = true;
 		D3DFont fpsFont;
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Rentanix.GameSDK.Direct3D
 		/// <summary>
 		/// Ring of frame timestamps, indexed by drawnFrames modulo 100.
 		/// </summary>
-		double[] drawnTimeLog = new double[fpsLpgFrames];
+		double[] drawnTimeLog = new double[fpsLogFrames];
 		/// <summary>
 		/// Drawing runs before BeginScene and Drew after Present, once per frame; neither runs for
 		/// a frame that ActivateDevice skips.
@@ -630,8 +630,7 @@ namespace Rentanix.GameSDK.Direct3D
 		#region リソースのロードノヨウナ
 		public D3DTexture LoadTexture(string path, Argb colorKey)
 		{
-			var r = new D3DTexture(path, (int)colorKey);
-			LoadResource(r); return r;
+			return LoadResource(new D3DTexture(path, (int)colorKey));
 		}
 		public D3DTexture LoadTexture(string path)
 		{

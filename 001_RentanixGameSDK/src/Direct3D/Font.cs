@@ -250,7 +250,7 @@ namespace Rentanix.GameSDK.Direct3D
 
             GetGlyphOutline(hdc, chara, 0, ref gm, 0, 0, ref mat);
 
-            return (int)gm.gmCellIncX;
+            return gm.gmCellIncX;
         }
 
 
@@ -287,8 +287,8 @@ namespace Rentanix.GameSDK.Direct3D
         {
             if (Win32Font.AddFontResource(path) == 0)
                 return false;
-            int iconSpacing;
-            SendMessageTimeout(65535, 29, 0, 0, 0x2, 1000, out iconSpacing);
+            int result;
+            SendMessageTimeout(65535, 29, 0, 0, 0x2, 1000, out result);
             return true;
         }
 
@@ -304,8 +304,8 @@ namespace Rentanix.GameSDK.Direct3D
         {
             if (Win32Font.RemoveFontResource(path) == 0)
                 return false;
-            int iconSpacing;
-            SendMessageTimeout(65535, 29, 0, 0, 0x2, 1000, out iconSpacing);
+            int result;
+            SendMessageTimeout(65535, 29, 0, 0, 0x2, 1000, out result);
             return true;
         }
     }

@@ -35,7 +35,7 @@ namespace Rentanix.GameSDK.DirectInput
 			{
 				// Only objects whose id carries the axis flag get this range; with -127..127 the
 				// ±64 direction thresholds in Update sit at about half deflection.
-				if(((int)ObjInst.ObjectId & (int)DeviceObjectTypeFlags.Axis) != 0)
+				if((ObjInst.ObjectId & (int)DeviceObjectTypeFlags.Axis) != 0)
 				{
 					device.Properties.SetRange(
 						ParameterHow.ById,
@@ -148,7 +148,7 @@ namespace Rentanix.GameSDK.DirectInput
 					{
 						// Slot in the high byte, button index in the low byte: slot 1, index 5
 						// gives 261.
-						status.InkeyBuffer.Add((joyid << 8) | (int)i);
+						status.InkeyBuffer.Add((joyid << 8) | i);
 					}
 				}
 			}

@@ -129,7 +129,7 @@ namespace Rentanix.GameSDK.DirectSound {
 				desc.Format					= CreateWaveFormat(freq, channels, bps); 
 
 				this.buffer					= new SecondaryBuffer(desc, this.directSound.Device);
-				this.buffer.Write(0, this.waveStream, BufferSize, 0);
+				this.buffer.Write(0, this.waveStream, BufferSize, LockFlag.None);
 				this.decodedBytes			+= BufferSize;
 
 				desc.Dispose();
@@ -150,11 +150,11 @@ namespace Rentanix.GameSDK.DirectSound {
 						fadingfunc();
 					}
 					if(this.playingBufferIndex == 0 && this.buffer.PlayPosition < BufferSize){
-						this.buffer.Write(BufferSize, this.waveStream, BufferSize, 0);
+						this.buffer.Write(BufferSize, this.waveStream, BufferSize, LockFlag.None);
 						this.decodedBytes	+= BufferSize;
 						this.playingBufferIndex = 1;
 					} else if(this.playingBufferIndex == 1 && this.buffer.PlayPosition >= BufferSize){
-						this.buffer.Write(0, this.waveStream, BufferSize, 0);
+						this.buffer.Write(0, this.waveStream, BufferSize, LockFlag.None);
 						this.decodedBytes	+= BufferSize;
 						this.playingBufferIndex = 0;
 					}
@@ -191,7 +191,7 @@ namespace Rentanix.GameSDK.DirectSound {
 				this.buffer.SetCurrentPosition(0);
 				this.waveStream.Seek(0, SeekOrigin.Begin);
 				this.decodedBytes		= 0;
-				this.buffer.Write(0, this.waveStream, BufferSize, 0);
+				this.buffer.Write(0, this.waveStream, BufferSize, LockFlag.None);
 				this.decodedBytes		+= BufferSize;
 				this.playingBufferIndex	= 0;
 				fadingfunc = null;

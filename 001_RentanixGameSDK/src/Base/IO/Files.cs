@@ -96,9 +96,8 @@ namespace Rentanix.GameSDK.Base.IO
             public string GetFullName(string path)
             {
                 path = FileSystem.GetFullPath(basePath, path).ToLower();
-                AFile afile = null;
-                bool result = ArchivedFiles.TryGetValue(path, out afile);
-                if (result)
+                AFile afile;
+                if (ArchivedFiles.TryGetValue(path, out afile))
                     return afile.FullPath;
                 return null;
             }
@@ -180,8 +179,7 @@ namespace Rentanix.GameSDK.Base.IO
                 Environment.CurrentDirectory = path;
 
                 if(!ext.StartsWith(".")) ext = "." + ext;
-                string EXT = ext;
-                string createdName = path + EXT;
+                string createdName = path + ext;
                 try
                 {
                     using (Stream cryptStream = new CryptStream(FileSystem.CreateFile(createdName)))

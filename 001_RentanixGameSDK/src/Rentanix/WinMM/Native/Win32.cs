@@ -661,7 +661,7 @@ namespace Rentanix.WinMM.Native
 		[DllImport("winmm.dll", EntryPoint = "mixerGetNumDevs")]
 		public static extern UInt32 mixerGetNumDevs();
 		[DllImport("winmm.dll", EntryPoint = "mixerGetDevCaps")]
-		public static extern Int32 mixerGetDevCaps(UInt32 uDeviceID, out MixerCaps lpMidiInCaps, Int32 cbMidiInCaps);
+		public static extern Int32 mixerGetDevCaps(UInt32 uDeviceID, out MixerCaps pmxcaps, Int32 cbmxcaps);
 		[DllImport("winmm.dll", EntryPoint = "mixerOpen")]
 		public static extern Int32 mixerOpen(out IntPtr phmx, UInt32 uMxId, IntPtr dwCallback, IntPtr dwCallbackInstance, UInt32 dwFlags);
 		[DllImport("winmm.dll", EntryPoint = "mixerClose")]
