@@ -21,9 +21,9 @@ namespace MFiY.GObjects {
         }
 
         public sealed override void Update() {
-            int[] x = new int[] { 0, 0, -1, 1 }, y = new int[] { -1, 1, 0, 0 };
-            this.X += x[this.Direction] * 5;
-            this.Y += y[this.Direction] * 5;
+            int[] dx = new int[] { 0, 0, -1, 1 }, dy = new int[] { -1, 1, 0, 0 };
+            this.X += dx[this.Direction] * 5;
+            this.Y += dy[this.Direction] * 5;
 
             var list = new Col::List<GObject>();
             var values = this.Map.Objects.Values;
@@ -34,11 +34,11 @@ namespace MFiY.GObjects {
                 if(o != this && o.IntersectsWith(this)) {
                     if(o is GOPlayer) {
                         ((GOPlayer)o).Damage();
-                        __remove();
+                        Remove();
                         break;
                     }
                     if(o is GOWall) {
-                        __remove();
+                        Remove();
                         break;
                     }
                     if(o is GOTower) {
@@ -50,7 +50,7 @@ namespace MFiY.GObjects {
                 }
             }
         }
-        void __remove() {
+        void Remove() {
             this.Map.RemoveObject(this);
             this.Map.AddEffect(new GOCircleEffect(0.4, Argb.Red), this.X, this.Y);
         }

@@ -48,32 +48,32 @@ namespace MFiY.GObjects {
             if(Owner == null) {
                 return;
             }
-            int a = 140 + (int)(Sys::Math.Sin(this.StateFrames / 10.0) * 31);
-            int b = 224 + (int)(Sys::Math.Sin(this.StateFrames / 8.0) * 31);
+            int makingAlpha = 140 + (int)(Sys::Math.Sin(this.StateFrames / 10.0) * 31);
+            int circleAlpha = 224 + (int)(Sys::Math.Sin(this.StateFrames / 8.0) * 31);
 
             var color = Owner.PlayerColor;
             var anime = Owner.CircleAnime;
             switch(this.State) {
             case CellState.MakingCircle:
-                anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(a / 2 + 64));
+                anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(makingAlpha / 2 + 64));
                 GSDK.D3D.DrawFilledRectangle(new Draw.Rectangle(X + 1-16, Y + 12, 30, 4), (int)Argb.Black.SetAlpha(255));
                 GSDK.D3D.DrawFilledRectangle(new Draw.Rectangle(X + 2-16, Y + 13, Gauge * 30 / GaugeMax, 2), (int)color);
                 break;
             case CellState.CompleteCircle:
-                anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(b));
-                bool flag = false;
+                anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(circleAlpha));
+                bool playerOnCell = false;
                 foreach(GObjects.GOPlayer p in this.Map.Players) {
                     if(p != null) {
-                        flag |= p.IntersectsWith(this);
+                        playerOnCell |= p.IntersectsWith(this);
                     }
                 }
-                if(flag) {
+                if(playerOnCell) {
                     GSDK.D3D.DrawFilledRectangle(new Draw.Rectangle(X + 1 - 16, Y + 12, 30, 4), (int)Argb.Black.SetAlpha(255));
                     GSDK.D3D.DrawFilledRectangle(new Draw.Rectangle(X + 2 - 16, Y + 13, Gauge * 30 / GaugeMax, 2), (int)color);
                 }
                 break;
             case CellState.LockedCircle:
-                anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(b));
+                anime[0][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(circleAlpha));
 
                 GSDK.D3D.BlendMode = D3DBlendMode.AlphaAddBlend;
                 anime[1][this.StateFrames].Draw(new Draw.Point(this.X, this.Y), (int)Argb.White.SetAlpha(224));

@@ -78,21 +78,21 @@ namespace MFiY.GObjects
 				X += LEFTRIGHTDIR[Direction] * 3;
 				Y += UPDOWNDIR[Direction] * 3;
 
-				bool tb = false;
-				List<GObject> tl = new List<GObject>();
+				bool blocked = false;
+				List<GObject> objects = new List<GObject>();
 				foreach (GObject obj in this.Map.Objects.Values)
 				{
-					tl.Add(obj);
+					objects.Add(obj);
 				}
-				foreach (GObject obj in tl)
+				foreach (GObject obj in objects)
 				{
 					if (obj != this && obj.IntersectsWith(this))
 					{
-						if (obj is GOTower) tb = true;
-						if (obj is GOWall) tb = true;
+						if (obj is GOTower) blocked = true;
+						if (obj is GOWall) blocked = true;
 					}
 				}
-				if (tb)
+				if (blocked)
 				{
 					X -= LEFTRIGHTDIR[Direction] * 3;
 					Y -= UPDOWNDIR[Direction] * 3;

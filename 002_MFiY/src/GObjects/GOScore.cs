@@ -36,22 +36,22 @@ namespace MFiY.GObjects
 		}
 		public override void Draw()
 		{
-			int i = Math.Min(255, alpha);
+			int opacity = Math.Min(255, alpha);
 			if (value < 0)
 			{
 				Fonts.Impact28.DrawText(new System.Drawing.Point(X + 2, Y + 2), value.ToString(),
-					(int)Argb.White.SetAlpha(i));
+					(int)Argb.White.SetAlpha(opacity));
 				Fonts.Impact28.DrawText(new System.Drawing.Point(X, Y), value.ToString(),
-					(int)(player.PlayerColor.SetAlpha(i) * Argb.Gray));
+					(int)(player.PlayerColor.SetAlpha(opacity) * Argb.Gray));
 			}
 			else
 			{
 				Fonts.Impact28.DrawText(new System.Drawing.Point(X + 2, Y + 2), "+" + value.ToString(),
-					(int)Argb.White.SetAlpha(i));
+					(int)Argb.White.SetAlpha(opacity));
 
 				
 				Fonts.Impact28.DrawText(new System.Drawing.Point(X, Y), "+" + value.ToString(),
-					(int)(player.PlayerColor.SetAlpha(i)));
+					(int)(player.PlayerColor.SetAlpha(opacity)));
 			}
 			
 		}

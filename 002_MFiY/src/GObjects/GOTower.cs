@@ -20,7 +20,7 @@ namespace MFiY.GObjects {
             this.animes = owner.TowerAnime;
             this.State = -1;
 
-            this.Gauge = 1000;
+            this.Gauge = this.GaugeMax;
         }
 
         public override void Update() {
@@ -49,14 +49,14 @@ namespace MFiY.GObjects {
             }
         }
 
-        public void Damage(int p, int d) {
+        public void Damage(int player, int damage) {
             if(this.State != 0) {
                 return;
             }
-            if(Owner == this.Map.Players[p]) {
+            if(Owner == this.Map.Players[player]) {
                 return; // FF機能
             }
-            this.Gauge -= d;
+            this.Gauge -= damage;
             if(this.Gauge <= 0) {
                 this.Gauge = 0;
                 this.Remove();
