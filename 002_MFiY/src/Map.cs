@@ -134,33 +134,33 @@ namespace MFiY
             {
                 for (int x = 0; x < w; ++x)
                 {
-                    var mobj = new GObjects.GOCell(x, y);
-                    mobj.Map = this;
-                    cells[y * w + x] = cells2D[x, y] = mobj;
+                    var cell = new GObjects.GOCell(x, y);
+                    cell.Map = this;
+                    cells[y * w + x] = cells2D[x, y] = cell;
                 }
             }
-            var wallL = new GObjects.GOWall(false);
-            wallL.HitRect = new Rect(0, -32, w * 32, 32);
-            var wallR = new GObjects.GOWall(false);
-            wallR.HitRect = new Rect(0, h * 32, w * 32, 32);
             var wallU = new GObjects.GOWall(false);
-            wallU.HitRect = new Rect(-32, 0, 32, h * 32);
+            wallU.HitRect = new Rect(0, -32, w * 32, 32);
             var wallD = new GObjects.GOWall(false);
-            wallD.HitRect = new Rect(w * 32, 0, 32, h * 32);
-            AddObject(wallL, -16, -16);
-            AddObject(wallR, -16, -16);
+            wallD.HitRect = new Rect(0, h * 32, w * 32, 32);
+            var wallL = new GObjects.GOWall(false);
+            wallL.HitRect = new Rect(-32, 0, 32, h * 32);
+            var wallR = new GObjects.GOWall(false);
+            wallR.HitRect = new Rect(w * 32, 0, 32, h * 32);
             AddObject(wallU, -16, -16);
             AddObject(wallD, -16, -16);
+            AddObject(wallL, -16, -16);
+            AddObject(wallR, -16, -16);
 
-            var w2 = MapData[new System.Random().Next(MapData.Length)];
+            var wallLayout = MapData[new System.Random().Next(MapData.Length)];
 
-            for (int i = 0; i < 240; ++i)
+            for (int i = 0; i < w * h; ++i)
             {
-                if (w2[i] == '1')
+                if (wallLayout[i] == '1')
                 {
                     var wall = new GObjects.GOWall(true);
-                    AddObject(wall, 32 * (i % 20), 32 * (i / 20));
-                    wall2D[i % 20, i / 20] = wall;
+                    AddObject(wall, 32 * (i % w), 32 * (i / w));
+                    wall2D[i % w, i / w] = wall;
                 }
             }
         }
