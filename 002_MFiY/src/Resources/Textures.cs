@@ -9,21 +9,21 @@ namespace MFiY.Resources
 {
     static class Textures
     {
-		static Dictionary<PlayerChara, D3DTexture> textures = new Dictionary<PlayerChara, D3DTexture>();
-		static Dictionary<PlayerChara, D3DTexture> textures2 = new Dictionary<PlayerChara, D3DTexture>();
+		static Dictionary<PlayerChara, D3DTexture> dotTextures = new Dictionary<PlayerChara, D3DTexture>();
+		static Dictionary<PlayerChara, D3DTexture> charaTextures = new Dictionary<PlayerChara, D3DTexture>();
 
-		public static Dictionary<PlayerChara, D3DAnime> LoadChara2(D3DDevice device)
+		public static Dictionary<PlayerChara, D3DAnime> LoadWalkAnimes(D3DDevice device)
 		{
 			var d = new Dictionary<PlayerChara, D3DAnime>();
 			for (int c=0; c<8; ++c)
 			{
 				var chara = (PlayerChara)c;
-				if (!textures.ContainsKey(chara))
+				if (!dotTextures.ContainsKey(chara))
 				{
-					textures[chara] = device.LoadTexture("Textures/" + chara.ToString() + "_dot_" + 1 + "p.png");
-					textures2[chara] = device.LoadTexture("Textures/" + chara.ToString() + "_chara.png");
+					dotTextures[chara] = device.LoadTexture("Textures/" + chara.ToString() + "_dot_" + 1 + "p.png");
+					charaTextures[chara] = device.LoadTexture("Textures/" + chara.ToString() + "_chara.png");
 				}
-				var tex = textures[chara];
+				var tex = dotTextures[chara];
 
 				d[chara] = tex.CreateAnime(new System.Drawing.Point(64,64), new System.Drawing.Size(32, 64), new System.Drawing.Point(16, 48), 6, 1, 6, 0);
 			}
@@ -31,12 +31,12 @@ namespace MFiY.Resources
 		}
         public static Dictionary<PlayerAction, D3DAnime[]> LoadChara(D3DDevice device, PlayerChara c, int color)
         {
-			if (!textures.ContainsKey(c))
+			if (!dotTextures.ContainsKey(c))
 			{
-				textures[c] = device.LoadTexture("Textures/" + c.ToString() + "_dot_" + color + "p.png");
-				textures2[c] = device.LoadTexture("Textures/" + c.ToString() + "_chara.png");
+				dotTextures[c] = device.LoadTexture("Textures/" + c.ToString() + "_dot_" + color + "p.png");
+				charaTextures[c] = device.LoadTexture("Textures/" + c.ToString() + "_chara.png");
 			}
-			var tex = textures[c];
+			var tex = dotTextures[c];
 
 			var standAnime = new D3DAnime[4];
 			for (int i = 0; i < 4; ++i)
@@ -52,7 +52,7 @@ namespace MFiY.Resources
 			{
 				{ PlayerAction.Stand, standAnime },
 				{ PlayerAction.Walk, walkAnime },
-				{ PlayerAction.CharaGra, new D3DAnime[]{ textures2[c].CreateAnime(System.Drawing.Point.Empty, System.Drawing.Size.Empty, System.Drawing.Point.Empty, 1, 1, 1, 0) } },
+				{ PlayerAction.CharaGra, new D3DAnime[]{ charaTextures[c].CreateAnime(System.Drawing.Point.Empty, System.Drawing.Size.Empty, System.Drawing.Point.Empty, 1, 1, 1, 0) } },
 			};
         }
 		static D3DTexture gimmick_circle, gimmick_others, shield, panel, shot, bg1, help, map1, map2, map3;

@@ -9,14 +9,14 @@ namespace MFiY.Scenes
 
 	class Help : Scene
 	{
-		private D3DChara c;
+		private D3DChara help;
 		private int framecounter;
 		private int fadestart;
 		private bool gonext = false;
 
 		public override void Draw()
 		{
-			c.Draw(Point.Empty);
+			help.Draw(Point.Empty);
 			if (fadestart > 0)
 			{
 				var val = framecounter - fadestart;
@@ -26,7 +26,7 @@ namespace MFiY.Scenes
 
 		public override void Initialize()
 		{
-			c = Textures.LoadHelp(GSDK.D3D);
+			help = Textures.LoadHelp(GSDK.D3D);
 		}
 
 		public override void Internal()

@@ -12,7 +12,7 @@ using Input = Rentanix.GameSDK.DirectInput.DIInput;
 
 namespace MFiY.UI {
     class PlayerSelector {
-        static Col::Dictionary<Resources.PlayerChara, D3DAnime> d;
+        static Col::Dictionary<Resources.PlayerChara, D3DAnime> walkAnimes;
         Scenes.CharaSele host;
         public Resources.PlayerChara Result;
 
@@ -22,12 +22,12 @@ namespace MFiY.UI {
         public bool Decided;
         int framecounter;
 
-        public PlayerSelector(Scenes.CharaSele host, int p) {
+        public PlayerSelector(Scenes.CharaSele host, int player) {
             this.host = host;
-            this.offset = p * 8;
+            this.offset = player * 8;
 
-            if(d == null) {
-                d = Resources.Textures.LoadChara2(GSDK.D3D);
+            if(walkAnimes == null) {
+                walkAnimes = Resources.Textures.LoadWalkAnimes(GSDK.D3D);
             }
         }
 
@@ -52,7 +52,7 @@ namespace MFiY.UI {
                 Fonts.Meiryo28.DrawText(new Draw.Point(82, 22), "Player " + (offset / 8 + 1) + "\n " + Result.ToString(), (int)Argb.Gray);
                 Fonts.Meiryo28.DrawText(new Draw.Point(80, 20), "Player " + (offset / 8 + 1) + "\n " + Result.ToString(), (int)Argb.White);
             
-                d[Result][framecounter].Draw(new Draw.Point(50, 100));
+                walkAnimes[Result][framecounter].Draw(new Draw.Point(50, 100));
 
                 if(this.Decided && this.framecounter / 10 % 5 != 0) {
                     Fonts.Meiryo28.DrawText(new Draw.Point(202, 122), "Ready", (int)Argb.Gray);
@@ -97,13 +97,13 @@ namespace MFiY.UI {
                     Active = true;
                 }
             }
-            Resources.PlayerChara[] x = new Resources.PlayerChara[]{
+            Resources.PlayerChara[] charas = new Resources.PlayerChara[]{
                 Resources.PlayerChara.Maya, Resources.PlayerChara.Nelly, Resources.PlayerChara.Litte, default(Resources.PlayerChara),
                 Resources .PlayerChara.Oryza, Resources.PlayerChara.Kaya, Resources.PlayerChara.Juno
             };
-            while(Selected < 0) Selected += x.Length;
-            Selected %= x.Length;
-            Result = x[Selected];
+            while(Selected < 0) Selected += charas.Length;
+            Selected %= charas.Length;
+            Result = charas[Selected];
         }
     }
 }
